@@ -1,0 +1,5 @@
+using Candy;
+using UnityEngine;
+
+public sealed class UISystemSelecting : MonoSingleton<UISystemSelecting>
+{ }
