@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using HedgehogTeam.EasyTouch;
 using Candy;
+using Debug = Candy.Debug;
 
 /// <summary>
 /// UI界面系统：玩家主要信息UI

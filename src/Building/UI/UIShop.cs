@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Candy;
+using Debug = Candy.Debug;
 
 /// <summary>
 /// 功能描述：建造商店UI系统

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Candy;
 using System.Text.RegularExpressions;
+using Debug = Candy.Debug;
 
 
 /// <summary>
@@ -286,7 +287,7 @@ public class HttpMessage : Singleton<HttpMessage>
                 {
                     CommData.Auth_token = root.data.auth_token;
 
-                    if (OnRefreshDataReadyEvent != null && GlobalDefine.MODE_ENVIRONMENT == GlobalDefine.ENVIRONMENT_TYPE.Debug)
+                    if (OnRefreshDataReadyEvent != null && GlobalDefine.MODE_ENVIRONMENT == EEnvironmentMode.Debug)
                         OnRefreshDataReadyEvent();
                 }
                 else
@@ -315,7 +316,7 @@ public class HttpMessage : Singleton<HttpMessage>
                 {
                     CommData.TimeDiffere = rv.data.timestamp - Tools.ConvertDateTimeInt();
 
-                    if (GlobalDefine.MODE_ENVIRONMENT == GlobalDefine.ENVIRONMENT_TYPE.Debug)
+                    if (GlobalDefine.MODE_ENVIRONMENT == EEnvironmentMode.Debug)
                     {
                         GetAuthon();
                     }

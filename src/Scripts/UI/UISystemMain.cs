@@ -1,7 +1,7 @@
 using Candy;
-using CandyTable;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = Candy.Debug;
 
 public sealed class UISystemMain : MonoSingleton<UISystemMain>
 {
@@ -398,7 +398,7 @@ public sealed class UISystemMain : MonoSingleton<UISystemMain>
     #region Unity
     private void Start()
     {
-        if (GlobalDefine.MODE_ENVIRONMENT == EnvironmentEnumType.Local_Debug)
+        if (GlobalDefine.MODE_ENVIRONMENT == EEnvironmentMode.Debug)
         {
             if (FindObjectOfType<GameManager>() == null)
             {

@@ -2,7 +2,7 @@ using System.Collections;
 using Candy;
 using UnityEngine.SceneManagement;
 using UnityEngine;
-using UnityEngine.Serialization;
+using Debug = Candy.Debug;
 
 /// <summary> 游戏主管理器 </summary>
 public class GameManager : MonoSingleton<GameManager>
@@ -56,7 +56,7 @@ public class GameManager : MonoSingleton<GameManager>
 
 	void Start()
 	{
-		if(GlobalDefine.MODE_ENVIRONMENT == EEnvironment.UnityDebug)
+		if(GlobalDefine.MODE_ENVIRONMENT == EEnvironmentMode.Debug)
         {
 			this.OnInit();
         }else
@@ -70,7 +70,7 @@ public class GameManager : MonoSingleton<GameManager>
 	{
 		this.OnRefresh();
 
-		if (GlobalDefine.MODE_ENVIRONMENT == EEnvironment.UnityDebug)
+		if (GlobalDefine.MODE_ENVIRONMENT == EEnvironmentMode.Debug)
 		{
 			// 更多引导
 			if (Input.GetKeyDown(KeyCode.LeftControl))

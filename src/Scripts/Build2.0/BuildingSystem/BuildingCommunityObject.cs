@@ -2,6 +2,7 @@ using Candy;
 using DG.Tweening;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
+using Debug = Candy.Debug;
 
 
 public class BuildingCommunityObject : BuildingObjectBase

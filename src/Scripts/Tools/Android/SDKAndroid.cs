@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Candy;
+using Debug = Candy.Debug;
 
 public static class SDKAndroid
 {

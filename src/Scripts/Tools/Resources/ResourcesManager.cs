@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using Candy;
 using UnityEngine;
+using Debug = Candy.Debug;
 
 
 public sealed class ResourcesManager : Singleton<ResourcesManager>

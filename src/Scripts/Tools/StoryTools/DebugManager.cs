@@ -1,5 +1,6 @@
 using Candy;
 using UnityEngine;
+using Debug = Candy.Debug;
 
 public class DebugManager : MonoSingleton<DebugManager>
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Candy;
 using UnityEngine;
 using UnityEngine.Tilemaps;
-using Utility.Events;
 
 // 获取版本号返回的结构体
 

@@ -4,6 +4,7 @@ using DG.Tweening;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.Tilemaps;
+using Debug = Candy.Debug;
 
 public class MapObjectManager : MonoSingleton<MapObjectManager>
 {

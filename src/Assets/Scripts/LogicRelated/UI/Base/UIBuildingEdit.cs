@@ -1,5 +1,4 @@
 using Candy;
-using Candy.Communication.Protocols;
 
 using DG.Tweening;
 
@@ -7,6 +6,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = Candy.Debug;
 
 public class UIBuildingEdit : UIBase
 {

@@ -1,9 +1,8 @@
 using Candy;
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using HedgehogTeam.EasyTouch;
+using Debug = Candy.Debug;
 
 public class BuildingMapObject : ObjectBase
 {

@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using HedgehogTeam.EasyTouch;
+using Candy;
+using Debug = Candy.Debug;
 
 public class BuildingHouseObject : BuildingObjectBase
 {

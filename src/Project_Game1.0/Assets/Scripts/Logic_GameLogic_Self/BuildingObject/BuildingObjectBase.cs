@@ -155,7 +155,7 @@ public abstract class BuildingObjectBase : ObjectBase
         }
     }
 
-    public void SetGoPosZ(float z)
+    public void SetGoPosZ(float z = 0)
     {
         gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, z) ;
     }

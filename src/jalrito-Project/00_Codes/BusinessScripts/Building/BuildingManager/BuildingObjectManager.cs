@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Tilemaps;
 using Candy;
 using HedgehogTeam.EasyTouch;
+using Debug = Candy.Debug;
 
 /// <summary>
 /// 建筑事件处理类

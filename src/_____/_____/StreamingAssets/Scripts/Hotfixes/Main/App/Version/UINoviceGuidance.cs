@@ -5,6 +5,7 @@ using Candy;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = Candy.Debug;
 
 /// <summary>
 /// 新手指引自定义
@@ -164,7 +165,7 @@ public class UINoviceGuidance : UIBase
                 }
 
                 // -- 播放背景音乐 --
-                if (GlobalDefine.MODE_ENVIRONMENT == EModeEnvironment.Online && Singleton<ResourcesManager>.Instance != null && Singleton<AudioManager>.Instance != null)
+                if (GlobalDefine.MODE_ENVIRONMENT == EEnvironmentMode.Release && Singleton<ResourcesManager>.Instance != null && Singleton<AudioManager>.Instance != null)
                 {
                     Singleton<ResourcesManager>.Instance.Loading<AudioClip>("Audio/GameSounds/sou_GameBgMusic", (AudioClip o) =>
                     {

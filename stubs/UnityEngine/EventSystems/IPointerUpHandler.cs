@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.EventSystems.IPointerUpHandler (Unity engine stand-in).
+namespace UnityEngine.EventSystems
+{
+    public interface IPointerUpHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine.Events.UnityEventBase (Unity engine stand-in).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    /// <summary> 事件基类：先调视图中连好的调用，再调代码加的监听 </summary>
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [SerializeField]
+        private List<PersistentCall> m_Calls = new List<PersistentCall>();
+
+        internal void SetPersistentCalls(List<PersistentCall> calls)
+        {
+            m_Calls = calls;
+        }
+
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (PersistentCall call in m_Calls.ToArray())
+            {
+                call.Invoke(args);
+            }
+        }
+    }
+}

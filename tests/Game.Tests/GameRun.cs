@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using GameServer;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// 运行游戏：游戏服务器替身在本进程内启动，游戏从启动程序开始，设备命令逐行写入标准输入
+    /// </summary>
+    internal sealed class GameRun : IDisposable
+    {
+        private readonly Server _server;
+
+        public GameRun(params int[] banUids)
+        {
+            Url = $"http://localhost:{FreePort()}/";
+            _server = new Server(new ServerOptions { Urls = Url, BanUids = new List<int>(banUids), Log = TextWriter.Null });
+            _server.Start();
+        }
+
+        public string Url { get; }
+
+        public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
+
+        /// <summary> 运行到输入结束或游戏退出，返回输出 </summary>
+        public string Play(params string[] commands)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Game.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+                StandardOutputEncoding = Encoding.UTF8,
+            };
+            start.Environment["GAME_SERVER_URL"] = Url;
+            foreach (KeyValuePair<string, string> setting in Settings)
+            {
+                start.Environment[setting.Key] = setting.Value;
+            }
+            using (Process game = Process.Start(start))
+            {
+                game.StandardInput.Write(string.Join("\n", commands) + "\n");
+                game.StandardInput.Close();
+                string output = game.StandardOutput.ReadToEnd();
+                game.WaitForExit();
+                return output;
+            }
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
