@@ -57,6 +57,12 @@ namespace Game.Tests
             _server.Dispose();
         }
 
+        /// <summary> 没有服务器在听的地址 </summary>
+        public static string ClosedUrl()
+        {
+            return $"http://localhost:{FreePort()}/";
+        }
+
         private static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
