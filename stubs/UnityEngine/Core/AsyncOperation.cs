@@ -6,8 +6,6 @@ namespace UnityEngine
     {
         public virtual bool isDone => true;
 
-        public float progress => isDone ? 1f : 0f;
-
         internal virtual void WaitUntilDone()
         {
         }

@@ -11,11 +11,6 @@ namespace UnityEngine
             Player.Write(message == null ? "Null" : message.ToString());
         }
 
-        public static void LogWarning(object message)
-        {
-            Player.Write("warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Player.Write("error: " + message);

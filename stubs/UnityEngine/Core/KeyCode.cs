@@ -4,7 +4,6 @@ namespace UnityEngine
     /// <summary> 按键 </summary>
     public enum KeyCode
     {
-        None,
         Space,
         UpArrow,
         DownArrow,

@@ -19,15 +19,5 @@ namespace UnityEngine
         {
             Coroutines.Stop(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 }

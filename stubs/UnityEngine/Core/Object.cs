@@ -20,27 +20,27 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Player.Instantiate(original);
+            return (T)Cloner.Instantiate(original);
         }
 
         public static Object Instantiate(Object original)
         {
-            return Player.Instantiate(original);
+            return Cloner.Instantiate(original);
         }
 
         public static void Destroy(Object obj)
         {
-            Player.Destroy(obj);
+            Lifecycle.Destroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            Player.DontDestroyOnLoad(target);
+            Scenes.DontDestroyOnLoad(target);
         }
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Player.FindObjectOfType(typeof(T)) as T;
+            return Scenes.FindObjectOfType(typeof(T)) as T;
         }
 
         public static bool operator ==(Object x, Object y)

@@ -11,7 +11,5 @@ namespace UnityEngine
         public static float deltaTime => FrameTime;
 
         public static float realtimeSinceStartup => time;
-
-        public static int frameCount => Player.FrameCount;
     }
 }

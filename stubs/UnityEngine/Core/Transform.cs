@@ -48,13 +48,6 @@ namespace UnityEngine
             set { m_LocalPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
         }
 
-        public int childCount => _children.Count;
-
-        public Transform GetChild(int index)
-        {
-            return _children[index];
-        }
-
         public Vector3 TransformPoint(Vector3 position)
         {
             Vector3 local = m_LocalPosition + Vector3.Scale(m_LocalScale, position);
@@ -95,11 +88,6 @@ namespace UnityEngine
                 m_LocalScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
             }
             Lifecycle.Sync(gameObject);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return Siblings().IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)

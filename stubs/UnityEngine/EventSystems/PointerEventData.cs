@@ -5,7 +5,5 @@ namespace UnityEngine.EventSystems
     public sealed class PointerEventData
     {
         public Vector2 position;
-
-        public GameObject pointerPress;
     }
 }

@@ -7,22 +7,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        private UnityAction _listeners;
-
-        public void AddListener(UnityAction call)
-        {
-            _listeners += call;
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            _listeners -= call;
-        }
-
         public void Invoke()
         {
             InvokePersistent();
-            _listeners?.Invoke();
         }
     }
 }

@@ -7,22 +7,9 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEvent<T0> : UnityEventBase
     {
-        private UnityAction<T0> _listeners;
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            _listeners += call;
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            _listeners -= call;
-        }
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent(arg0);
-            _listeners?.Invoke(arg0);
         }
     }
 }

@@ -7,22 +7,9 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEvent<T0, T1> : UnityEventBase
     {
-        private UnityAction<T0, T1> _listeners;
-
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            _listeners += call;
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            _listeners -= call;
-        }
-
         public void Invoke(T0 arg0, T1 arg1)
         {
             InvokePersistent(arg0, arg1);
-            _listeners?.Invoke(arg0, arg1);
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    /// <summary> 事件基类：先调视图中连好的调用，再调代码加的监听 </summary>
+    /// <summary> 事件基类：调用视图中连好的调用 </summary>
     [Serializable]
     public abstract class UnityEventBase
     {

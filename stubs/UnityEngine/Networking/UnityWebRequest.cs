@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 namespace UnityEngine.Networking
 {
     /// <summary> HTTP 请求 </summary>
-    public sealed class UnityWebRequest : IDisposable
+    public sealed class UnityWebRequest
     {
         private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -22,8 +22,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
         public string error { get; private set; }
-
-        public long responseCode { get; private set; }
 
         public bool isDone => _task != null && _task.IsCompleted;
 
@@ -57,11 +55,10 @@ namespace UnityEngine.Networking
             {
                 using (HttpResponseMessage response = await _client.SendAsync(_message).ConfigureAwait(false))
                 {
-                    responseCode = (long)response.StatusCode;
                     downloadHandler.text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     if (!response.IsSuccessStatusCode)
                     {
-                        error = $"HTTP/1.1 {responseCode} {response.ReasonPhrase}";
+                        error = $"HTTP/1.1 {(int)response.StatusCode} {response.ReasonPhrase}";
                     }
                 }
             }
@@ -74,11 +71,6 @@ namespace UnityEngine.Networking
         internal void WaitUntilDone()
         {
             _task?.Wait();
-        }
-
-        public void Dispose()
-        {
-            _message.Dispose();
         }
     }
 }

@@ -99,7 +99,7 @@ namespace UnityEngine
             }
             _uiPressed = Target(path);
             if (_uiPressed == null) return;
-            PointerEventData data = new PointerEventData { pointerPress = _uiPressed };
+            PointerEventData data = new PointerEventData();
             Execute<IPointerEnterHandler>(_uiPressed, h => h.OnPointerEnter(data));
             Execute<IPointerDownHandler>(_uiPressed, h => h.OnPointerDown(data));
         }
@@ -110,7 +110,7 @@ namespace UnityEngine
             {
                 GameObject go = _uiPressed;
                 _uiPressed = null;
-                PointerEventData data = new PointerEventData { pointerPress = go };
+                PointerEventData data = new PointerEventData();
                 Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
                 if (go.activeInHierarchy) Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
                 Execute<IPointerExitHandler>(go, h => h.OnPointerExit(data));
@@ -126,7 +126,7 @@ namespace UnityEngine
         {
             if (go == null) return;
             _uiPressed = go;
-            PointerEventData data = new PointerEventData { pointerPress = go };
+            PointerEventData data = new PointerEventData();
             Execute<IPointerEnterHandler>(go, h => h.OnPointerEnter(data));
             Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             Release();
@@ -136,11 +136,11 @@ namespace UnityEngine
         private static void Pinch(float delta)
         {
             Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
-            Input.SetTouch(0, center - new Vector2(100f, 0f), TouchPhase.Began);
-            Input.SetTouch(1, center + new Vector2(100f, 0f), TouchPhase.Began);
+            Input.SetTouch(0, center - new Vector2(400f, 0f), TouchPhase.Began);
+            Input.SetTouch(1, center + new Vector2(400f, 0f), TouchPhase.Began);
             Player.Frame();
-            Input.SetTouch(0, center - new Vector2(100f + delta / 2f, 0f), TouchPhase.Moved);
-            Input.SetTouch(1, center + new Vector2(100f + delta / 2f, 0f), TouchPhase.Moved);
+            Input.SetTouch(0, center - new Vector2(400f + delta / 2f, 0f), TouchPhase.Moved);
+            Input.SetTouch(1, center + new Vector2(400f + delta / 2f, 0f), TouchPhase.Moved);
             Player.Frame();
             Input.SetTouch(0, Input.TouchPosition(0), TouchPhase.Ended);
             Input.SetTouch(1, Input.TouchPosition(1), TouchPhase.Ended);

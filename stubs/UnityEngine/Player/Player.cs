@@ -95,25 +95,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original);
-        }
-
-        internal static void Destroy(Object obj)
-        {
-            Lifecycle.Destroy(obj);
-        }
-
-        internal static void DontDestroyOnLoad(Object target)
-        {
-            Scenes.DontDestroyOnLoad(target);
-        }
-
-        internal static Object FindObjectOfType(Type type)
-        {
-            return Scenes.FindObjectOfType(type);
-        }
     }
 }

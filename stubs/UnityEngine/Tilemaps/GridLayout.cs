@@ -8,12 +8,6 @@ namespace UnityEngine
         [SerializeField]
         private Vector3 m_CellSize = new Vector3(1f, 1f, 0f);
 
-        public Vector3 cellSize
-        {
-            get { return m_CellSize; }
-            set { m_CellSize = value; }
-        }
-
         public Vector3 CellToWorld(Vector3Int cellPosition)
         {
             Vector3 origin = transform.position;

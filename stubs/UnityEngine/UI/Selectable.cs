@@ -9,7 +9,6 @@ namespace UnityEngine.UI
             None,
             ColorTint,
             SpriteSwap,
-            Animation,
         }
 
         [SerializeField]
