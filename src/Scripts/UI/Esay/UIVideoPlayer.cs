@@ -35,5 +35,14 @@ public class UIVideoPlayer : MonoBehaviour
     private void OnErrorReceived(VideoPlayer source, string message)
     {
         UnityEngine.Debug.LogError("视频播放错误：" + message);
+
+        // -- 视频错误弹框，按钮退出 --
+        if (UISystemMain.Instance != null && UISystemMain.Instance.UIMessageBox != null)
+        {
+            UISystemMain.Instance.UIMessageBox.Show(true, EMessageBoxType.eVideoPlayingError.GetTitle(), EMessageBoxType.eVideoPlayingError.GetContent(), EMessageBoxType.eVideoPlayingError.GetButtonName(), () =>
+            {
+                GameManager.Instance.StartInnerCoroutine(GameManager.Instance.SDKRequest_QuitUnity());
+            });
+        }
     }
 }
