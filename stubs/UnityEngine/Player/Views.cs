@@ -18,7 +18,15 @@ namespace UnityEngine
         public static GameObject Load(string path)
         {
             if (_loaded.TryGetValue(path, out GameObject cached)) return cached;
-            JsonObject node = ReadNode(path);
+            GameObject root = Load(path, ReadFile);
+            if (root != null) _loaded[path] = root;
+            return root;
+        }
+
+        /// <summary> 视图文本由 read 按视图路径给出（资源包） </summary>
+        public static GameObject Load(string path, Func<string, string> read)
+        {
+            JsonObject node = ReadNode(path, read);
             if (node == null) return null;
             List<(Component, JsonObject)> pending = new List<(Component, JsonObject)>();
             GameObject root = Build(node, null, pending);
@@ -31,7 +39,6 @@ namespace UnityEngine
             {
                 (component as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             }
-            _loaded[path] = root;
             return root;
         }
 
@@ -43,13 +50,19 @@ namespace UnityEngine
             }
         }
 
-        private static JsonObject ReadNode(string path)
+        private static string ReadFile(string path)
         {
             string file = Path.Combine(Resources.Root, path + ".json");
-            if (!File.Exists(file)) return null;
-            JsonObject node = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+            return File.Exists(file) ? File.ReadAllText(file) : null;
+        }
+
+        private static JsonObject ReadNode(string path, Func<string, string> read)
+        {
+            string text = read(path);
+            if (text == null) return null;
+            JsonObject node = JsonNode.Parse(text).AsObject();
             if (node["base"] == null) return node;
-            JsonObject baseNode = ReadNode(node["base"].GetValue<string>());
+            JsonObject baseNode = ReadNode(node["base"].GetValue<string>(), read);
             Merge(baseNode, node["override"]?.AsObject() ?? new JsonObject());
             return baseNode;
         }
