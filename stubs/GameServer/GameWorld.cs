@@ -122,7 +122,7 @@ namespace GameServer
             JsonArray map = new JsonArray();
             foreach ((int x, int y) in u.Tiles)
             {
-                map.Add(Shapes.SingleMapInfo(x, y, u.BuildingAt(x, y), now));
+                map.Add(Shapes.SingleMapInfo(u, x, y, u.BuildingAt(x, y), now));
             }
             return Reply.Ok(new JsonObject { ["map"] = map });
         }

@@ -68,11 +68,16 @@ namespace GameServer
             };
         }
 
-        /// <summary>SingleMapInfo of an unlocked tile; <paramref name="b"/> = the building anchored there or null.</summary>
-        public static JsonObject SingleMapInfo(int x, int y, UserBuilding b, long now)
+        /// <summary>SingleMapInfo of an unlocked tile of <paramref name="u"/>; <paramref name="b"/> = the building anchored there or null.</summary>
+        public static JsonObject SingleMapInfo(User u, int x, int y, UserBuilding b, long now)
         {
             bool built = b != null;
             int status = built ? b.StatusAt(now) : UserBuilding.StatusNormal;
+            // 现在可以升级的房屋：点击后倒计时升级
+            if (status == UserBuilding.StatusNormal && built && b.Item.Type == "house" && u.UpgradeRefusal(b) == null)
+            {
+                status = UserBuilding.StatusUpgrade;
+            }
             bool camp = built && b.Item.IsBaseCamp;
             return new JsonObject
             {

@@ -10,6 +10,7 @@ namespace GameServer
         public const int StatusNormal = 0;
         public const int StatusBuilding = 1;
         public const int StatusFinished = 2;
+        public const int StatusUpgrade = 3;
 
         public int Id;
         public CatalogueItem Item;

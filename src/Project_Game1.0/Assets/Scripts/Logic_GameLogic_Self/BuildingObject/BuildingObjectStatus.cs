@@ -49,6 +49,8 @@ public class BuildingObjectStatus : MonoBehaviour
             }
         }
         ui_Finished.SetActive(_building.Status == EBuildingStatus.Finished);
+        //状态改变时恢复原色（拖到不能放置的位置时变红）
+        SetImgsColor(Color.white);
     }
 
     //层级：在占地格之上
