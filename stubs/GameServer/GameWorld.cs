@@ -23,7 +23,7 @@ namespace GameServer
         private readonly Dictionary<int, User> _users = new Dictionary<int, User>();
         private readonly long _activityEnd;
         private readonly CatalogueItem _discountItem = Catalogue.ByMark("woodHouse");
-        private readonly CatalogueItem _rewardItem = Catalogue.ByMark("fountain");
+        private readonly CatalogueItem[] _rewardItems = { Catalogue.ByMark("fountain"), Catalogue.ByMark("lampLow") };
         private int _nextBuildId = 1;
         private int _nextObjId = 1;
         private int _nextToken = 1;
@@ -180,13 +180,20 @@ namespace GameServer
         {
             User u = UserOf(form);
             long now = Now();
-            JsonArray items = new JsonArray(Catalogue.Items.Select(i => (JsonNode)Shapes.ShopProperty(i, u)).ToArray());
+            // 打折商品在普通列表里也带折扣价（购买面板按普通列表显示价格）
+            int discount = ActivityOn(now) ? DiscountPrice() : 0;
+            JsonArray items = new JsonArray(Catalogue.Items.Select(i => (JsonNode)Shapes.ShopProperty(i, u, "", i == _discountItem ? discount : 0, 0, 0)).ToArray());
             JsonArray activity = new JsonArray();
             if (ActivityOn(now))
             {
                 const string url = "https://example.com/activity";
-                activity.Add(Shapes.ShopProperty(_discountItem, u, url, DiscountPrice(), 0, 0));
-                activity.Add(Shapes.ShopProperty(_rewardItem, u, url, 0, 1, 0));
+                activity.Add(Shapes.ShopProperty(_discountItem, u, url, discount, 0, 0));
+                foreach (CatalogueItem reward in _rewardItems)
+                {
+                    // 已拥有该活动物品即已参加
+                    int attended = u.Count(reward) > 0 || u.Bag.Exists(e => e.Item == reward) ? 1 : 0;
+                    activity.Add(Shapes.ShopProperty(reward, u, url, 0, 1, attended));
+                }
             }
             JsonObject root = Reply.Ok(items);
             root["activity"] = activity;
@@ -363,7 +370,7 @@ namespace GameServer
             return u;
         }
 
-        /// <summary>uid 1: tutorial done, base camp level 2, four buildings, three bag objects.</summary>
+        /// <summary>uid 1: tutorial done, base camp level 2, four buildings, four bag objects (one still locked).</summary>
         private void SeedDebugUser(long now)
         {
             User u = NewUser(1, now);
@@ -377,7 +384,7 @@ namespace GameServer
             Place(u, Catalogue.ByMark("policeOffice"), 1, 3, now).Completed = true;
             Place(u, Catalogue.ByMark("woodHouse"), 2, 8, now).Completed = true;
             Place(u, Catalogue.ByMark("fountain"), -1, 8, now).Completed = true;
-            foreach (string mark in new[] { "lampHigh", "lampHigh", "woodHouse" })
+            foreach (string mark in new[] { "lampHigh", "lampHigh", "woodHouse", "starPlant" })
             {
                 u.Bag.Add(new BagEntry { ObjId = _nextObjId++, ObjType = 1, Item = Catalogue.ByMark(mark) });
             }

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    /// <summary> 开关：点击翻转，值改变时调用 onValueChanged </summary>
+    /// <summary> 开关：点击翻转（组内打开的开关不翻转），值改变时调用 onValueChanged </summary>
     public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
@@ -17,6 +17,14 @@ namespace UnityEngine.UI
         private bool m_IsOn;
         [SerializeField]
         private ToggleEvent m_OnValueChanged = new ToggleEvent();
+        [SerializeField]
+        private ToggleGroup m_Group;
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set { m_Group = value; }
+        }
 
         public ToggleEvent onValueChanged
         {
@@ -31,13 +39,14 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
+                if (value && m_Group != null) m_Group.NotifyToggleOn(this);
                 m_OnValueChanged.Invoke(value);
             }
         }
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsInteractable())
+            if (IsInteractable() && !(m_IsOn && m_Group != null))
             {
                 isOn = !isOn;
             }
