@@ -28,12 +28,13 @@ namespace Game.Tests
             using (GameRun run = new GameRun())
             {
                 string output = run.Play("wait 1", "send GameManager SDKSend_UnityEnterScene a", "send GameManager SDKSend_UnityEnterBackground b",
-                    "send GameManager SDKSend_UnityEnterForeground c", "send GameManager SDKSend_ShowShop x", "wait 1");
+                    "send GameManager SDKSend_UnityEnterForeground c", "send GameManager SDKSend_ShowShop x", "wait 1", "show UISystemMain/ui_Shop");
 
                 Assert.Contains("进入Unity场景。msg:a", output);
                 Assert.Contains("Unity进入后台。msg:b", output);
                 Assert.Contains("Unity进入前台。msg:c", output);
                 Assert.Contains("Unity打开商店。msg:x", output);
+                Assert.Contains("txt_Name \"蘑菇屋\"", output.Substring(output.IndexOf("Unity打开商店。msg:x")));
             }
         }
 
