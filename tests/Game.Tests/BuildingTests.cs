@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Net.Http;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace Game.Tests
@@ -13,15 +10,12 @@ namespace Game.Tests
         private const string MAIN_INFO = "show UISystemMain/ui_MainInfo";
 
         [Fact]
-        public async Task HouseUnderConstruction_FinishesThenTapFliesExpAndPopulation()
+        public void HouseUnderConstruction_FinishesThenTapFliesExpAndPopulation()
         {
             using (GameRun run = new GameRun())
-            using (HttpClient http = new HttpClient())
             {
                 // 开始前在服务器上买一座蘑菇屋（建造 10 秒），游戏加载时它正在建造
-                Dictionary<string, string> form = new Dictionary<string, string> { ["uid"] = "1", ["build_id"] = "1", ["position"] = "0,6" };
-                HttpResponseMessage bought = await http.PostAsync(run.Url + "build/buy", new FormUrlEncodedContent(form));
-                Assert.Contains("\"status\":1", await bought.Content.ReadAsStringAsync());
+                Assert.Contains("\"status\":1", run.Post("build/buy", "uid=1&build_id=1&position=0,6"));
                 string output = run.Play("wait 1", "show Buildings", "wait 10", "show Buildings", "tap 992 560", "wait 0.1", "show Buildings",
                     "wait 1.4", "show Buildings", "wait 1.1", "show Buildings", "wait 1.5", MAIN_INFO, "tap 992 560", "wait 0.1", "show Buildings");
 

@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Net.Http;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace Game.Tests
@@ -86,15 +83,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public async Task Upgrade_Refused_CampTooLow_TooFewCrystals_MaxLevel()
+        public void Upgrade_Refused_CampTooLow_TooFewCrystals_MaxLevel()
         {
             using (GameRun run = new GameRun())
-            using (HttpClient http = new HttpClient())
             {
                 // 服务器上：警察局 3 级、基地 3 级、剩 1800 水晶
                 foreach (string id in new[] { "3", "1", "3" })
                 {
-                    await Post(http, run, "build/upgrade", id);
+                    Post(run, "build/upgrade", id);
                 }
                 const string TIPS = "show UISystemMain/ui_MessageTips";
                 string output = run.Play("wait 1", "tap 1060 358", "wait 0.1", INFO_UPGRADE, "wait 0.1", "show " + UPGRADE + "btn_Upgrade", "click " + UPGRADE + "btn_Upgrade",
@@ -107,11 +103,11 @@ namespace Game.Tests
                 // 收取产出攒够水晶后：基地 5 级、警察局 5 级（最高）
                 for (int i = 0; i < 200; i++)
                 {
-                    await Post(http, run, "build/produce", "0");
+                    Post(run, "build/produce", "0");
                 }
                 foreach (string id in new[] { "1", "1", "3", "3" })
                 {
-                    await Post(http, run, "build/upgrade", id);
+                    Post(run, "build/upgrade", id);
                 }
                 output = run.Play("wait 1", "tap 1060 358", "wait 0.1", INFO_UPGRADE, "wait 0.1", TIPS, "show UISystemMain/ui_BuildingUpgradePanel", "wait 2.5",
                     "show Buildings/ob_PoliceOffice2/ui_Canvas", "show UISystemMain/ui_MainInfo/btn_Shopping");
@@ -120,11 +116,9 @@ namespace Game.Tests
             }
         }
 
-        private static async Task Post(HttpClient http, GameRun run, string path, string buildId)
+        private static void Post(GameRun run, string path, string buildId)
         {
-            Dictionary<string, string> form = new Dictionary<string, string> { ["uid"] = "1", ["user_build_id"] = buildId, ["build_index"] = "0" };
-            HttpResponseMessage reply = await http.PostAsync(run.Url + path, new FormUrlEncodedContent(form));
-            Assert.Contains("\"status\":1", await reply.Content.ReadAsStringAsync());
+            Assert.Contains("\"status\":1", run.Post(path, "uid=1&build_index=0&user_build_id=" + buildId));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using GameServer;
@@ -50,6 +51,20 @@ namespace Game.Tests
                 game.WaitForExit();
                 return output;
             }
+        }
+
+        /// <summary> 游戏之外直接向服务器提交表单（如 "uid=1&build_id=1"），返回回复 </summary>
+        public string Post(string path, string form)
+        {
+            using (HttpClient http = new HttpClient())
+            {
+                return http.PostAsync(Url + path, new StringContent(form, null, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
+            }
+        }
+
+        public static int Count(string text, string part)
+        {
+            return text.Split(part).Length - 1;
         }
 
         public void Dispose()

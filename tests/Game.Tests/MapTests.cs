@@ -34,9 +34,9 @@ namespace Game.Tests
                 string[] maps = { output.Substring(output.LastIndexOf("Maps\n")), run.Play("wait 1", "show Maps") };
                 foreach (string map in maps)
                 {
-                    Assert.Equal(15, Count(map, "ob_Build sprite=spr_LockedPlant"));
+                    Assert.Equal(15, GameRun.Count(map, "ob_Build sprite=spr_LockedPlant"));
                     Assert.DoesNotContain("spr_LockedPlant5\n", map);
-                    Assert.Equal(10, Count(map, "ob_Sale sprite=spr_Sale"));
+                    Assert.Equal(10, GameRun.Count(map, "ob_Sale sprite=spr_Sale"));
                 }
             }
         }
@@ -73,7 +73,7 @@ namespace Game.Tests
 
                 Assert.Contains("打开水晶帮助面板！\naudio: sou_PopUIPanel\nui_HelpPanel\n  ui_CrystalsHelp image=spr_CrystalsHelp", output);
                 Assert.Contains("txt_CrystalsIKnow \"我知道了\"", output);
-                Assert.Equal(1, Count(output, "ui_CrystalsHelp image"));
+                Assert.Equal(1, GameRun.Count(output, "ui_CrystalsHelp image"));
                 Assert.Contains("ui_HelpPanel\nui_HelpPanel\n  ui_ExperienceHelp image=spr_ExperienceHelp\nui_HelpPanel\nui_HelpPanel\n  ui_PopulationHelp image=spr_PopulationHelp\nui_HelpPanel\n", output);
             }
         }
@@ -107,11 +107,6 @@ namespace Game.Tests
                 positions[i] = matches[i].Groups[1].Value;
             }
             return positions;
-        }
-
-        private static int Count(string text, string part)
-        {
-            return text.Split(part).Length - 1;
         }
     }
 }

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using GameServer;
 using Xunit;
 
@@ -99,13 +97,11 @@ namespace Game.Tests
         public void BuyTooDear_ShowsTipThenCrystalsHelp()
         {
             using (GameRun run = new GameRun())
-            using (HttpClient client = new HttpClient())
             {
                 // 玩家先在别处把大本营升到 4 级，只剩 700 水晶
                 for (int i = 0; i < 2; i++)
                 {
-                    FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { ["uid"] = "1", ["user_build_id"] = "1", ["build_index"] = "1" });
-                    client.PostAsync(run.Url + "build/upgrade", form).Result.EnsureSuccessStatusCode();
+                    run.Post("build/upgrade", "uid=1&user_build_id=1&build_index=1");
                 }
                 string output = run.Play("wait 1", Shop, "wait 0.2", "click UISystemMain/ui_Shop/ui_Tags/tag_Community",
                     "show " + Items + "ui_Item_eCommunity_School", "click " + Items + "ui_Item_eCommunity_School/btn_Buy", "wait 0.1",

@@ -42,8 +42,8 @@ namespace Game.Tests
                 Assert.Matches(@"ob_Fountain\d+ at=891,662", output);
                 Assert.Matches(@"ob_AirShip-1 at=", output);
                 // 16 块未解锁地块，只有 1-9 可以扩地
-                Assert.Equal(16, Count(output, "ob_Build sprite=spr_LockedPlant"));
-                Assert.Equal(9, Count(output, "ob_Sale sprite=spr_Sale"));
+                Assert.Equal(16, GameRun.Count(output, "ob_Build sprite=spr_LockedPlant"));
+                Assert.Equal(9, GameRun.Count(output, "ob_Sale sprite=spr_Sale"));
             }
         }
 
@@ -74,11 +74,6 @@ namespace Game.Tests
                 Assert.Contains("CommData.Auth_token为空或者CommData.UserID为-1", output);
                 Assert.Contains("android: requestUnityQuit", output);
             }
-        }
-
-        private static int Count(string text, string part)
-        {
-            return text.Split(part).Length - 1;
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Net.Http;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace Game.Tests
@@ -43,15 +41,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public async Task TooFewCrystalsAtShopItem_ShowsTipAndHelp_ThenStartsOver()
+        public void TooFewCrystalsAtShopItem_ShowsTipAndHelp_ThenStartsOver()
         {
             using (GameRun run = new GameRun())
-            using (HttpClient http = new HttpClient())
             {
                 // 先在别处花掉水晶：1000 - 500 - 240 - 150 = 110
                 foreach (string build in new[] { "12&position=1,3", "9&position=2,8", "23&position=-1,8" })
                 {
-                    (await http.PostAsync(run.Url + "build/buy", new StringContent("uid=21&build_id=" + build, null, "application/x-www-form-urlencoded"))).Dispose();
+                    run.Post("build/buy", "uid=21&build_id=" + build);
                 }
                 run.Settings["GAME_DEBUG_ACCOUNT"] = "21,13800000021,123456";
                 run.Play("wait 1", "key LeftControl", "wait 0.5");
