@@ -19,15 +19,17 @@ namespace Game.Tests
             {
                 string output = run.Play("wait 1", "press 790 628", "wait 0.6", "show " + HOUSE + "/ui_Canvas", "wait 1", "show _GeziTmx",
                     "show UISystemMain/ui_BuildingEdit", "move 858 628", "show " + HOUSE, "move 925 628", "show " + HOUSE, "move 1060 400",
-                    "show " + HOUSE, "show " + EDIT + "btn_RecycleConfirm", "release", "click " + EDIT + "btn_RecycleQuit", "show " + HOUSE, "show _GeziTmx",
-                    "press 790 628", "wait 1.6", "move 925 628", "release", "click " + EDIT + "btn_RecycleConfirm", "wait 0.1");
-                string restart = run.Play("wait 1", "show Buildings");
+                    "show " + HOUSE, "show " + EDIT + "btn_RecycleConfirm", "move 925 628", "release", "click " + EDIT + "btn_RecycleQuit", "show " + HOUSE, "show _GeziTmx",
+                    "press 790 628", "wait 1.6", "release", "click " + EDIT + "btn_RecycleConfirm", "wait 0.1", "show " + HOUSE);
+                // 退出后不拖动直接确定：服务器上仍是原来的格子
+                string restart = run.Play("wait 1", "show Buildings", "press 790 628", "wait 1.6", "move 925 628", "release", "click " + EDIT + "btn_RecycleConfirm", "wait 0.1");
 
                 Assert.Matches("(?s)ani_BuildingUpgrade image=spr_UpgradeArrow.*_GeziTmx\\s+ui_BuildingEdit\\s+ui_RecyclePanel\\s+btn_RecycleRecycle.*btn_RecycleConfirm image=btn_Confirm button\\s"
                     + ".*ob_MushroomHouse3 at=925,695.*color=red.*ob_MushroomHouse3 at=992,695.*spr_MushroomHouse\\s"
                     + ".*ob_MushroomHouse3 at=1127,425.*color=red.*btn_RecycleConfirm image=btn_Confirm button=off"
-                    + ".*回收编辑面板-退出！.*ob_MushroomHouse3 at=790,628.*?sprite=spr_MushroomHouse\\s.*_GeziTmx \\(inactive\\).*回收编辑面板-确定！", output);
-                Assert.Matches("ob_MushroomHouse\\d+ at=992,695", restart);
+                    + ".*回收编辑面板-退出！.*ob_MushroomHouse3 at=790,628.*?sprite=spr_MushroomHouse\\s.*_GeziTmx \\(inactive\\).*回收编辑面板-确定！.*ob_MushroomHouse3 at=790,628", output);
+                Assert.Matches("ob_MushroomHouse\\d+ at=790,628", restart);
+                Assert.Contains("\"user_build_id\":2,\"tmx_position\":{\"x\":0,\"y\":8", run.Post("map/init", "uid=1"));
             }
         }
 
@@ -62,7 +64,7 @@ namespace Game.Tests
 
                 Assert.Matches("(?s)txt_Name \"警察局\"\\s+txt_Level \"LV1 - LV2\"\\s+img_PreIcon image=icon_PoliceOffice.*txt_Experience \"\\+50\".*txt_Population \"\\+4\""
                     + ".*btn_Upgrade image=spr_UpgradeConfirmNormal button.*txt_Crystals \"-500\" color=white.*ani_BuildingCloud.*txt_Time \"00:05\".*txt_CrystalsNumber \"4500\""
-                    + ".*建筑的倒计时结束！.*rt_MoFaLi1.*txt_ExperienceCurrentNumber \"100\".*txt_PopulationNumber \"37\""
+                    + ".*建筑的倒计时结束！.*rt_MoFaLi1.*txt_ExperienceCurrentNumber \"100\".*txt_PopulationNumber \"37\".*btn_Shopping image=btn_Shopping button"
                     + ".*ob_MushroomHouse3.*ani_BuildingCloud.*txt_Time \"00:20\".*建筑的倒计时结束！.*ani_ShuiJingFlying\\s+rt_ShuiJing1.*txt_InfoLevel \"2级\"", output);
             }
         }

@@ -317,9 +317,11 @@ public class BuildingCommunityObject : BuildingObjectBase
 
     public void SetInitPos()
     {
-        ob_Area.SetAreaColor(0); //把状态设回普通状态
+        CurrentPos = InitPos;
         Vector3 setWorldPos = _manager.Tilemap.CellToWorld(InitPos);
         this.gameObject.transform.position = new Vector3(setWorldPos.x, setWorldPos.y, 0);
+        ob_Area.SetSpaceUsagePos();
+        ob_Area.SetAreaColor(0); //把状态设回普通状态
         HttpMessage.Instance.MoveBuild(UserBuildID, InitPos);
     }
 

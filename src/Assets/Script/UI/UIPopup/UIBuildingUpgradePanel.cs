@@ -222,6 +222,7 @@ public class UIBuildingUpgradePanel : UIBase
                 }
 
                 BuildingObjectManager.Instance.CurrentPickedBuilding = null;
+                UISystemMain.Instance.UIMainInfo.ShowShoppingButton(true);
 
 
 

@@ -298,9 +298,11 @@ public class BuildingHouseObject : BuildingObjectBase
     //恢复到最初的位置
     public void SetInitPos()
     {
-        ob_Area.SetAreaColor(0f);
+        CurrentPos = InitPos;
         Vector3 vNewPos = _manager.Tilemap.CellToWorld(InitPos);
         gameObject.transform.position = new Vector3(vNewPos.x, vNewPos.y, 0);
+        ob_Area.SetSpaceUsagePos();
+        ob_Area.SetAreaColor(0f);
         Singleton<HttpMessage>.Instance.MoveBuild(UserBuildID, InitPos);
         //SortOrder设置根据Y轴来定
         SetBuildingSortOrder(InitPos);
