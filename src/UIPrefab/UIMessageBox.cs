@@ -111,11 +111,13 @@ public class UIMessageBox : UIBase
     /// </summary>
     public void OnButtonClick_Button()
     {
-        if (_buttonCallback != null)
-        {
-            _buttonCallback.Invoke();
-        }
+        //先关闭再回调：回调里可以再打开消息框
+        Action callback = _buttonCallback;
         Show(false);
+        if (callback != null)
+        {
+            callback.Invoke();
+        }
     }
 
     /// <summary>
@@ -123,11 +125,13 @@ public class UIMessageBox : UIBase
     /// </summary>
     public void OnButtonClick_Left()
     {
-        if (_leftButtonCallback != null)
-        {
-            _leftButtonCallback.Invoke();
-        }
+        //先关闭再回调：回调里可以再打开消息框
+        Action callback = _leftButtonCallback;
         Show(false);
+        if (callback != null)
+        {
+            callback.Invoke();
+        }
     }
 
     /// <summary>
@@ -135,11 +139,13 @@ public class UIMessageBox : UIBase
     /// </summary>
     public void OnButtonClick_Right()
     {
-        if (_rightButtonCallback != null)
-        {
-            _rightButtonCallback.Invoke();
-        }
+        //先关闭再回调：回调里可以再打开消息框
+        Action callback = _rightButtonCallback;
         Show(false);
+        if (callback != null)
+        {
+            callback.Invoke();
+        }
     }
 
     #endregion

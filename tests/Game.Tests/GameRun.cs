@@ -28,7 +28,7 @@ namespace Game.Tests
 
         public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
 
-        /// <summary> 运行到输入结束或游戏退出，返回输出 </summary>
+        /// <summary> 运行到输入结束或游戏退出，返回输出；"server stop" / "server start" 在游戏做完前面的命令后停下或重开服务器 </summary>
         public string Play(params string[] commands)
         {
             ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Game.dll"))
@@ -45,11 +45,48 @@ namespace Game.Tests
             }
             using (Process game = Process.Start(start))
             {
-                game.StandardInput.Write(string.Join("\n", commands) + "\n");
-                game.StandardInput.Close();
-                string output = game.StandardOutput.ReadToEnd();
+                StringBuilder output = new StringBuilder();
+                game.OutputDataReceived += (sender, line) =>
+                {
+                    if (line.Data != null) lock (output) output.Append(line.Data).Append('\n');
+                };
+                game.BeginOutputReadLine();
+                try
+                {
+                    foreach (string command in commands)
+                    {
+                        if (command.StartsWith("server "))
+                        {
+                            WaitForGame(game, output);
+                            if (command == "server stop") _server.Stop(); else _server.Start();
+                            continue;
+                        }
+                        game.StandardInput.WriteLine(command);
+                    }
+                    game.StandardInput.Close();
+                }
+                catch (IOException)
+                {
+                    // 游戏已经退出
+                }
                 game.WaitForExit();
-                return output;
+                lock (output) return output.ToString();
+            }
+        }
+
+        // 以一条找不到对象的 show 为界，等游戏做完已写入的命令
+        private static void WaitForGame(Process game, StringBuilder output)
+        {
+            string mark = "sync-" + Guid.NewGuid().ToString("N");
+            game.StandardInput.WriteLine("show " + mark);
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.Elapsed < TimeSpan.FromSeconds(30) && !game.HasExited)
+            {
+                lock (output)
+                {
+                    if (output.ToString().Contains("device: no object " + mark)) return;
+                }
+                System.Threading.Thread.Sleep(20);
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace Game.Tests
@@ -23,6 +24,23 @@ namespace Game.Tests
                 Assert.Equal(3, output.Split("Cannot connect to destination host").Length - 1);
                 Assert.Contains("txt_Content \"网络连接失败次数过多，即将退出游戏！\"", output);
                 Assert.EndsWith("android: requestUnityQuit >>>>>>>成功执行AndroidSDK—Request_UnityQuit()方法！", output.Trim());
+            }
+        }
+
+        [Fact]
+        public void IsolatedNetworkErrors_RetriedWithSuccess_DoNotAddUpToQuit()
+        {
+            using (GameRun run = new GameRun())
+            {
+                string[] round = { "server stop", "click UISystemMain/ui_MainInfo/btn_Knapsack", "wait 0.2", "server start", RETRY, "wait 0.2", "click UISystemMain/ui_Bag/btn_Close" };
+                List<string> commands = new List<string> { "wait 1" };
+                for (int i = 0; i < 3; i++) commands.AddRange(round);
+                commands.Add("wait 3");
+                string output = run.Play(commands.ToArray());
+
+                Assert.Equal(3, GameRun.Count(output, "Cannot connect to destination host-MyBag"));
+                Assert.DoesNotContain("网络连接失败次数过多", output);
+                Assert.DoesNotContain("requestUnityQuit", output);
             }
         }
 

@@ -166,6 +166,7 @@ public class HttpMessage : Singleton<HttpMessage>
         }
         else
         {
+            _networkConnectCount = 0;
             RootCom rc = JsonUtility.FromJson<RootCom>(postData.downloadHandler.text);
             if (rc.status == 403)
             {
@@ -187,6 +188,8 @@ public class HttpMessage : Singleton<HttpMessage>
             else
                 HandleHttpData(hdt, postData.downloadHandler.text);
         }
+
+        postData.Dispose();
     }
 
     private IEnumerator Get(string _url, EHttpDataType hdt)
@@ -246,6 +249,7 @@ public class HttpMessage : Singleton<HttpMessage>
         }
         else
         {
+            _networkConnectCount = 0;
             RootCom rc = JsonUtility.FromJson<RootCom>(getData.downloadHandler.text);
             if (rc.status == 403)
             {
@@ -267,6 +271,8 @@ public class HttpMessage : Singleton<HttpMessage>
             else
                 HandleHttpData(hdt, getData.downloadHandler.text);
         }
+
+        getData.Dispose();
     }
 
     /// <summary>
@@ -613,6 +619,18 @@ public class HttpMessage : Singleton<HttpMessage>
                 }
                 else
                 {
+                    //启动数据已到齐时，关闭商店请求打开的等待界面
+                    if (_messageGetSuccess >= 4)
+                    {
+                        if (Candy.MonoSingleton<UISystemMain>.Instance != null)
+                        {
+                            if (Candy.MonoSingleton<UISystemMain>.Instance.UINetWaiting != null)
+                            {
+                                Candy.MonoSingleton<UISystemMain>.Instance.UINetWaiting.Show(false);
+                            }
+                        }
+                    }
+
                     LogHttpMsg(rss.msg, EHttpDataType.BuildShop);
                     if (Candy.MonoSingleton<UISystemMain>.Instance != null)
                     {

@@ -10,8 +10,8 @@ using UnityEngine;
 /// </summary>
 public static class Tools
 {
-    //签名密钥
-    private const string SIGN_KEY = "HappyBaseCamp";
+    //签名密钥：来自设置 GAME_SIGN_KEY，不写在客户端里
+    private static readonly string SIGN_KEY = Environment.GetEnvironmentVariable("GAME_SIGN_KEY") ?? string.Empty;
 
     private static int _buildIndex;
 

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 namespace UnityEngine.Networking
 {
     /// <summary> HTTP 请求 </summary>
-    public sealed class UnityWebRequest
+    public sealed class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -71,6 +71,12 @@ namespace UnityEngine.Networking
         internal void WaitUntilDone()
         {
             _task?.Wait();
+        }
+
+        /// <summary> 释放请求 </summary>
+        public void Dispose()
+        {
+            _message.Dispose();
         }
     }
 }

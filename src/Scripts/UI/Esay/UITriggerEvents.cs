@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 
 public class UITriggerEvents : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 {
-    public bool Interactable { get; set; }
+    public bool Interactable { get; set; } = true;
 
     public UITriggerEvent OnPointerEnterEvent;
     public UITriggerEvent OnPointerExitEvent;

@@ -230,6 +230,11 @@ public class MapObjectManager : MonoSingleton<MapObjectManager>
                 {
                     if (item.Value.LockMapId == tmxInfo.LockMapId)
                     {
+                        //地块物体还没有创建
+                        if (!Maps.ContainsKey(item.Value.TmxPosition))
+                        {
+                            return;
+                        }
                         CurrentSelectLockedMap = Maps[item.Value.TmxPosition];
                         var map = CurrentSelectLockedMap;
                         Debug.Log(map.CanSale +"---"+map.LockMapID);

@@ -177,7 +177,10 @@ public abstract class BuildingObjectBase : ObjectBase
     /// <param name="pos"></param>
     public void SetBuildingSortOrder(Vector3Int pos)
     {
-        _manager.SetBuildingTransformSiblingIndex();
+        if (_manager != null)
+        {
+            _manager.SetBuildingTransformSiblingIndex();
+        }
     }
 
     [System.Serializable]

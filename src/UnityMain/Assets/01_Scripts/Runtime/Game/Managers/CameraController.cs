@@ -46,6 +46,9 @@ public class CameraController : MonoSingleton<CameraController>
 
     private bool _isFrozen;
 
+    // 当前的缩放动画
+    private Tweener _zoomTweener;
+
     /// <summary> UI相机 </summary>
     public Camera UICamera => this.ui_Camera;
 
@@ -55,7 +58,7 @@ public class CameraController : MonoSingleton<CameraController>
     /// <summary> 设置相机复位 </summary>
     public void Reset()
     {
-        this.ob_camera.gameObject.transform.position = MOVE_DEFAULT;
+        this.ob_camera.gameObject.transform.position = new Vector3(MOVE_DEFAULT.x, MOVE_DEFAULT.y, this.ob_camera.gameObject.transform.position.z);
         this.ob_camera.orthographicSize = ZOOM_DEFAULT;
     }
 
@@ -97,7 +100,9 @@ public class CameraController : MonoSingleton<CameraController>
     {
         // 如果操作冻结，则跳过相机缩放
         if (this._isFrozen) return;
-        DOTween.To(() => this.ob_camera.orthographicSize, (n) =>
+        // 新的缩放接替上一次还没结束的缩放
+        if (this._zoomTweener != null) this._zoomTweener.Kill();
+        this._zoomTweener = DOTween.To(() => this.ob_camera.orthographicSize, (n) =>
         {
             this.ob_camera.orthographicSize = Mathf.Clamp(n, ZOOM_MIN, ZOOM_MAX);
 
