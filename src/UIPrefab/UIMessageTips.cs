@@ -70,7 +70,7 @@ public class UIMessageTips : UIBase
     {
         yield return new WaitForSeconds(delay);
 
-        //关闭（先关闭，回调里可以再显示提示）
+        //关闭
         this.gameObject.SetActive(false);
         //执行回调函数
         if (callback != null)

@@ -10,9 +10,6 @@ using UnityEngine;
 /// </summary>
 public static class Tools
 {
-    //签名密钥：来自设置 GAME_SIGN_KEY，不写在客户端里
-    private static readonly string SIGN_KEY = Environment.GetEnvironmentVariable("GAME_SIGN_KEY") ?? string.Empty;
-
     private static int _buildIndex;
 
     /// <summary>
@@ -25,7 +22,7 @@ public static class Tools
         {
             sb.Append(key).Append('=').Append(ht[key]).Append('&');
         }
-        sb.Append(SIGN_KEY);
+        sb.Append(GlobalDefine.SIGN_KEY);
         byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(sb.ToString()));
         return Convert.ToHexString(hash).ToLowerInvariant();
     }

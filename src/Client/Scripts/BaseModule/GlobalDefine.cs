@@ -14,6 +14,8 @@ public static class GlobalDefine
     public static readonly EEnvironmentMode MODE_ENVIRONMENT = (EEnvironmentMode)Enum.Parse(typeof(EEnvironmentMode), Setting("GAME_ENVIRONMENT", "Debug"));
     //资源加载方式 GAME_RESOURCES_MODE：Resources / AssetBundles
     public static readonly EResourcesMode MODE_RESOURCES_LOAD = (EResourcesMode)Enum.Parse(typeof(EResourcesMode), Setting("GAME_RESOURCES_MODE", "Resources"));
+    //请求签名密钥 GAME_SIGN_KEY：不写在客户端里
+    public static readonly string SIGN_KEY = Setting("GAME_SIGN_KEY", string.Empty);
 
     public static readonly string URL_VERSION = URL_SERVER + "version";
     public static readonly string URL_USER_TOKEN = URL_SERVER + "user/token";
