@@ -103,11 +103,11 @@ public class BuildingBaseCampObject : BuildingCommunityObject
         CanReceiveProduce = true;
         ui_Timer.Show(false);
         ui_Produce.SetActive(true);
-        if (BuildingObjectManager.Instance.CurrentPickedBuilding != null && (BuildingObjectManager.Instance.CurrentPickedBuilding as BuildingBaseCampObject) == this)
+        if (BuildingObjectManager.Instance.CurrentPickedBuilding != null && BuildingObjectManager.Instance.CurrentPickedBuilding == this)
         {
             ui_Produce.SetActive(false);
         }
-        if (BuildingObjectManager.Instance.CurrentEditBuilding != null && (BuildingObjectManager.Instance.CurrentEditBuilding as BuildingBaseCampObject) == this)
+        if (BuildingObjectManager.Instance.CurrentEditBuilding != null && BuildingObjectManager.Instance.CurrentEditBuilding == this)
         {
             ui_Produce.SetActive(false);
         }

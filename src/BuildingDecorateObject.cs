@@ -185,7 +185,7 @@ public class BuildingDecorateObject : BuildingObjectBase
         //判断是否超出了可操作网格范围
         if (this.ob_Area.GetIsCanMove())
         {
-            this.CurrentPos = new Vector3Int((int)currentPosition.x, (int)currentPosition.y, 0);
+            this.CurrentPos = new Vector3Int(currentPosition.x, currentPosition.y, 0);
             ob_Status.SetImgsColor( Color.white );
             UISystemMain.Instance.UIBuildingEdit.CanRecycleBuildingPlace(true);
             UISystemMain.Instance.UIBuildingEdit.CanBuyBuildingPlace(true);

@@ -222,7 +222,7 @@ public class BuildingMapObject : ObjectBase
         Singleton<ResourcesManager>.Instance.Loading<AudioClip>($"Audio/GameSounds/sou_ReceiveRewards",
         (o) =>
         {
-            Singleton<AudioManager>.Instance.PlayMultipleSound((AudioClip)o);
+            Singleton<AudioManager>.Instance.PlayMultipleSound(o);
         });
 
         this.ani_MoFaLiFlying.gameObject.SetActive(true);

@@ -151,7 +151,7 @@ public abstract class BuildingObjectBase : ObjectBase
     {
         if (ani_DeicticHand != null)
         {
-            ani_DeicticHand.gameObject.SetActive(isShow);
+            ani_DeicticHand.SetActive(isShow);
         }
     }
 

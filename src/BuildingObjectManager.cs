@@ -705,7 +705,7 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
         // 飞行器
         BuildingObjectBase airShip = null;
 
-        _resourcesBuildings.TryGetValue((EBuildings)Enum.Parse(typeof(EBuildings), EBuildings.airShip.ToString()), out airShip);
+        _resourcesBuildings.TryGetValue(EBuildings.airShip, out airShip);
 
         if (airShip != null)
         {
@@ -775,7 +775,7 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
         int time = 0;
         if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 >= 0 && CommData.UserNewStepInfo.new_step_2 < 16)
         {
-            time = (int)CommData.UserNewStepInfo.build.build_time;
+            time = CommData.UserNewStepInfo.build.build_time;
         }
         else
         {

@@ -95,13 +95,11 @@ public class ReadTemplate
     /// </summary>
     /// <param name="_text">json格式数据</param>
     /// <returns></returns>
-    bool FillData(string _text)
+    bool IsValidData(string _text)
     {
-        bool tmpStrTrueFalse = false;
+        if (_text == null || _text.Length <= 1) return false;
 
-        if (_text == null || _text.Length <= 1) return tmpStrTrueFalse;
-
-        return !tmpStrTrueFalse;
+        return true;
     }
 
     /// <summary>
@@ -117,8 +115,6 @@ public class ReadTemplate
             UnityEngine.Debug.LogError("文件读取报错");
             return null;
         }
-        string tmpStr = txt.text;
-
-        return tmpStr;
+        return txt.text;
     }
 }

@@ -715,7 +715,7 @@ public class UINoviceGuidance : UIBase
 
             if (MonoSingleton<UISystemMain>.Instance != null && MonoSingleton<UISystemMain>.Instance.UIBuildingIconResources != null)
             {
-                s9_img_Icon.sprite = MonoSingleton<UISystemMain>.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)EBuildings.Parse(typeof(EBuildings), CommData.UserNewStepInfo.build.mark), CommData.UserNewStepInfo.build.unlock_camp_level);
+                s9_img_Icon.sprite = MonoSingleton<UISystemMain>.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)System.Enum.Parse(typeof(EBuildings), CommData.UserNewStepInfo.build.mark), CommData.UserNewStepInfo.build.unlock_camp_level);
             }
 
             s9_txt_Name.text = CommData.UserNewStepInfo.build.name;
@@ -845,7 +845,7 @@ public class UINoviceGuidance : UIBase
 
             if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.build != null && MonoSingleton<BuildingObjectManager>.Instance != null && MonoSingleton<UISystemMain>.Instance != null && MonoSingleton<UISystemMain>.Instance.UIBuildingEdit != null)
             {
-                MonoSingleton<BuildingObjectManager>.Instance.OnObjectCreateInCameraCenter((EBuildings)EBuildings.Parse(typeof(EBuildings), CommData.UserNewStepInfo.build.mark));
+                MonoSingleton<BuildingObjectManager>.Instance.OnObjectCreateInCameraCenter((EBuildings)System.Enum.Parse(typeof(EBuildings), CommData.UserNewStepInfo.build.mark));
                 MonoSingleton<UISystemMain>.Instance.UIBuildingEdit.ShowBuyPanel(true, false);
             }
         }

@@ -114,7 +114,7 @@ public class GameManager : MonoSingleton<GameManager>
 				Singleton<ResourcesManager>.Instance.Loading<AudioClip>($"Audio/GameSounds/sou_ClickBuilding",
 					(o) =>
 					{
-							Singleton<AudioManager>.Instance.PlayMultipleSound((AudioClip)o);
+							Singleton<AudioManager>.Instance.PlayMultipleSound(o);
     				});
 			}
 

@@ -84,8 +84,8 @@ public class UIBuildingUpgradePanel : UIBase
 
             if (UISystemMain.Instance != null && UISystemMain.Instance.UIBuildingIconResources != null)
             {
-                img_PreIcon.sprite = UISystemMain.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)EBuildings.Parse(typeof(EBuildings), buildDetail.mark), buildDetail.level);
-                img_NextIcon.sprite = UISystemMain.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)EBuildings.Parse(typeof(EBuildings), buildDetail.mark), buildDetail.next_level);
+                img_PreIcon.sprite = UISystemMain.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)System.Enum.Parse(typeof(EBuildings), buildDetail.mark), buildDetail.level);
+                img_NextIcon.sprite = UISystemMain.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)System.Enum.Parse(typeof(EBuildings), buildDetail.mark), buildDetail.next_level);
             }
 
             gameObject.SetActive(true);

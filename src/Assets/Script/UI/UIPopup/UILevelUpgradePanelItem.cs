@@ -21,9 +21,7 @@ public class UILevelUpgradePanelItem : MonoBehaviour
         {
             try
             {
-                EBuildings eBuildings = (EBuildings)EBuildings.Parse(typeof(EBuildings), id);
-
-                img_Icon.sprite = UISystemMain.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)EBuildings.Parse(typeof(EBuildings), id), 1);
+                img_Icon.sprite = UISystemMain.Instance.UIBuildingIconResources.GetIconByMarkLevel((EBuildings)System.Enum.Parse(typeof(EBuildings), id), 1);
             }
             catch (System.Exception e)
             {

@@ -66,21 +66,21 @@ public sealed class UISystemLoading : MonoSingleton<UISystemLoading>
     {
         Candy.Debug.Log(">>>>>>msg:[" + msg + "] process:" + process, Color.black, true);
         sld_Process.value = process;
-        txt_Process.text = string.Format(ETipsContent.LoadingSceneProcess.GetContent(), Mathf.Floor((float)(process * 100f)));
+        txt_Process.text = string.Format(ETipsContent.LoadingSceneProcess.GetContent(), Mathf.Floor(process * 100f));
     }
 
     void OnResourcesDownloadingEvent(string msg, float process)
     {
         Candy.Debug.Log(">>>>>>msg:[" + msg + "] process:" + process, Color.black, true);
         sld_Process.value = process;
-        txt_Process.text = string.Format(ETipsContent.LoadingSceneProcess.GetContent(), Mathf.Floor((float)(process * 100f)));
+        txt_Process.text = string.Format(ETipsContent.LoadingSceneProcess.GetContent(), Mathf.Floor(process * 100f));
     }
 
     void OnResourcesDownloadEndEvent(string msg, float process)
     {
         Candy.Debug.Log(">>>>>>msg:[" + msg + "] process:" + process, Color.black, true);
         sld_Process.value = process;
-        txt_Process.text = string.Format(ETipsContent.LoadingSceneProcess.GetContent(), Mathf.Floor((float)(process * 100f)));
+        txt_Process.text = string.Format(ETipsContent.LoadingSceneProcess.GetContent(), Mathf.Floor(process * 100f));
 
         Candy.MonoSingleton<GameManager>.Instance.StartInnerCoroutine(Candy.MonoSingleton<GameManager>.Instance.LoadingScene(EScene.Main));
     }
