@@ -23,7 +23,7 @@ public class BuildingBaseCampObject : BuildingCommunityObject
         private set { _produceTime = value; }
     }
 
-    private bool _isReceiveProdeuce;
+    private bool _isReceiveProduce;
 
     public bool CanReceiveProduce = false;
 
@@ -58,7 +58,7 @@ public class BuildingBaseCampObject : BuildingCommunityObject
         CanReceiveProduce = false;
         ShowProduceUI(false);
         ani_ShuiJingFlying.Play(UISystemMain.Instance.UIMainInfo.CrystalsPosition);
-        _isReceiveProdeuce = true;
+        _isReceiveProduce = true;
         totalTime = time;
     }
 
@@ -115,10 +115,10 @@ public class BuildingBaseCampObject : BuildingCommunityObject
 
     public void OnAnimationEnd_ShuiJing()
     {
-        if (_isReceiveProdeuce)
+        if (_isReceiveProduce)
         {
             HttpMessage.Instance.GetUserInfo();
-            _isReceiveProdeuce = false;
+            _isReceiveProduce = false;
             if(totalTime > 0)
             {
                 ui_Timer.SetTotalTimesAndType(totalTime, totalTime, ETimerType.Building);

@@ -73,7 +73,7 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
             if (_resourcesLoadingCount == 2)
             {
                 Debug.Log("场景资源加载完成！", Color.magenta, true);
-                OnRefreshBuidlings();
+                OnRefreshBuildings();
             }
         });
     }
@@ -197,11 +197,11 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
     {
         if (Singleton<HttpMessage>.Instance != null)
         {
-            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent += OnRefreshBuidlingsEvent;
+            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent += OnRefreshBuildingsEvent;
 
-            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingCompleteEvent += OnRefreshSaleBuidlingsComplete;
+            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingCompleteEvent += OnRefreshSaleBuildingsComplete;
 
-            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingFailEvent += OnRefreshSaleBuidlingsFail;
+            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingFailEvent += OnRefreshSaleBuildingsFail;
 
             Singleton<HttpMessage>.Instance.OnRefreshBuyCompleteEvent += OnRefreshBuyComplete;
 
@@ -220,11 +220,11 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
     {
         if (Singleton<HttpMessage>.Instance != null)
         {
-            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent -= OnRefreshBuidlingsEvent;
+            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent -= OnRefreshBuildingsEvent;
 
-            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingCompleteEvent -= OnRefreshSaleBuidlingsComplete;
+            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingCompleteEvent -= OnRefreshSaleBuildingsComplete;
 
-            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingFailEvent -= OnRefreshSaleBuidlingsFail;
+            Singleton<HttpMessage>.Instance.OnRefreshSaleBuildingFailEvent -= OnRefreshSaleBuildingsFail;
 
             Singleton<HttpMessage>.Instance.OnRefreshBuyCompleteEvent -= OnRefreshBuyComplete;
 
@@ -677,17 +677,17 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
     #endregion
 
     #region 更新建筑
-    private void OnRefreshBuidlingsEvent()
+    private void OnRefreshBuildingsEvent()
     {
         _resourcesLoadingCount++;
         if (_resourcesLoadingCount == 2)
         {
             Debug.Log("场景资源加载完成！", Color.magenta, true);
-            OnRefreshBuidlings();
+            OnRefreshBuildings();
         }
     }
 
-    private void OnRefreshBuidlings()
+    private void OnRefreshBuildings()
     {
         // 清除场景中原有建筑
         Clear();
@@ -1139,7 +1139,7 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
     /// <summary>
     /// 刷新删除完成
     /// </summary>
-    private void OnRefreshSaleBuidlingsComplete()
+    private void OnRefreshSaleBuildingsComplete()
     {
         // 删除
         if(CurrentEditBuilding != null)
@@ -1166,7 +1166,7 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
     /// <summary>
     /// 刷新删除
     /// </summary>
-    private void OnRefreshSaleBuidlingsFail()
+    private void OnRefreshSaleBuildingsFail()
     {
         // 删除
         if (CurrentEditBuilding != null)

@@ -38,7 +38,7 @@ public class MapObjectManager : MonoSingleton<MapObjectManager>
         LoadingResources(()=>
         {
             Debug.Log("场景资源加载完成！",Color.magenta,true);
-            OnRefreshBuidlings();
+            OnRefreshBuildings();
         });
         
     }
@@ -116,7 +116,7 @@ public class MapObjectManager : MonoSingleton<MapObjectManager>
         if (Singleton<HttpMessage>.Instance != null)
         {
             Singleton<HttpMessage>.Instance.OnRefreshDataReadyEvent += OnRefreshDataReady;
-            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent += OnRefreshBuidlings;
+            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent += OnRefreshBuildings;
         }
     }
 
@@ -125,7 +125,7 @@ public class MapObjectManager : MonoSingleton<MapObjectManager>
         if (Singleton<HttpMessage>.Instance != null)
         {
             Singleton<HttpMessage>.Instance.OnRefreshDataReadyEvent -= OnRefreshDataReady;
-            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent -= OnRefreshBuidlings;
+            Singleton<HttpMessage>.Instance.OnRefreshBuildingsEvent -= OnRefreshBuildings;
         }
     }
     
@@ -160,7 +160,7 @@ public class MapObjectManager : MonoSingleton<MapObjectManager>
 
     }
 
-    private void OnRefreshBuidlings()
+    private void OnRefreshBuildings()
     {
         Clear();
         foreach (var cell in ReadTemplate.getInstance().MagicTreesTmxInfoDic)

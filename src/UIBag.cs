@@ -114,19 +114,19 @@ public class UIBag : UIBase
         {
             foreach (var item in CommData.BagDatas)
             {
-                UIBagItem backItem = GameObject.Instantiate(_itemOriginal);
+                UIBagItem bagItem = GameObject.Instantiate(_itemOriginal);
 
-                if (backItem != null)
+                if (bagItem != null)
                 {
-                    backItem.name = "ui_Item_" + this.tag + "_" + item.mark.ToString().UpperCaseFirstCharacter();
-                    backItem.gameObject.transform.SetParent(_itemOriginal.transform.parent, false);
-                    backItem.gameObject.GetComponent<RectTransform>().ResetLocalRotation();
-                    backItem.gameObject.GetComponent<RectTransform>().ResetLocalScale();
-                    backItem.gameObject.SetActive(true);
+                    bagItem.name = "ui_Item_" + this.tag + "_" + item.mark.ToString().UpperCaseFirstCharacter();
+                    bagItem.gameObject.transform.SetParent(_itemOriginal.transform.parent, false);
+                    bagItem.gameObject.GetComponent<RectTransform>().ResetLocalRotation();
+                    bagItem.gameObject.GetComponent<RectTransform>().ResetLocalScale();
+                    bagItem.gameObject.SetActive(true);
 
-                    backItem.InitItem(this, (EBuildings)Enum.Parse(typeof(EBuildings), item.mark), item.unlock_camp_level, item.has_num, item.is_lock, GetBuildType(item.type));
+                    bagItem.InitItem(this, (EBuildings)Enum.Parse(typeof(EBuildings), item.mark), item.unlock_camp_level, item.has_num, item.is_lock, GetBuildType(item.type));
 
-                    _items.Add(backItem);
+                    _items.Add(bagItem);
                 }
             }
         }

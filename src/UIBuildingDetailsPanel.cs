@@ -80,10 +80,10 @@ public class UIBuildingDetailsPanel : UIBase
 
                 if (curBuildInfo is BuildingBaseCampObject)
                 {
-                    BuildingBaseCampObject buildCommnity = curBuildInfo as BuildingBaseCampObject;
+                    BuildingBaseCampObject buildingObject = curBuildInfo as BuildingBaseCampObject;
 
-                    txt_Level.text = string.Format(STRING_LEVEL, buildCommnity.Level);
-                    txt_Item3_Describe.text = buildCommnity.Describe;
+                    txt_Level.text = string.Format(STRING_LEVEL, buildingObject.Level);
+                    txt_Item3_Describe.text = buildingObject.Describe;
                     txt_Item3_Crystals.text = buildDetail.produce_magic_stone;
                     txt_Item3_Population.text = buildDetail.people_num;
                     txt_Level.gameObject.SetActive(true);
@@ -91,20 +91,20 @@ public class UIBuildingDetailsPanel : UIBase
                 }
                 else if (curBuildInfo is BuildingCommunityObject)
                 {
-                    BuildingCommunityObject buildCommnity = curBuildInfo as BuildingCommunityObject;
+                    BuildingCommunityObject buildingObject = curBuildInfo as BuildingCommunityObject;
 
-                    txt_Level.text = string.Format(STRING_LEVEL, buildCommnity.Level);
-                    txt_Item2_Describe.text = buildCommnity.Describe;
+                    txt_Level.text = string.Format(STRING_LEVEL, buildingObject.Level);
+                    txt_Item2_Describe.text = buildingObject.Describe;
                     txt_Item2_Population.text = buildDetail.people_num;
                     txt_Level.gameObject.SetActive(true);
                     ui_Item2.SetActive(true);
                 }
                 else if (curBuildInfo is BuildingHouseObject)
                 {
-                    BuildingHouseObject buildCommnity = curBuildInfo as BuildingHouseObject;
+                    BuildingHouseObject buildingObject = curBuildInfo as BuildingHouseObject;
 
-                    txt_Level.text = string.Format(STRING_LEVEL, buildCommnity.Level);
-                    txt_Item2_Describe.text = buildCommnity.Describe;
+                    txt_Level.text = string.Format(STRING_LEVEL, buildingObject.Level);
+                    txt_Item2_Describe.text = buildingObject.Describe;
                     txt_Item2_Population.text = buildDetail.people_num;
                     txt_Level.gameObject.SetActive(true);
                     ui_Item2.SetActive(true);

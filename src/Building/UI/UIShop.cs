@@ -202,31 +202,31 @@ public class UIShop : UIBase
         {
             for(int i = 0; i < _tags.Count; i ++)
             {
-                _tags[i].SetDeepth(_tags.Count - 1 - i);
+                _tags[i].SetDepth(_tags.Count - 1 - i);
             }
         }
         else if (tag.Index == _tags.Count - 1)
         {
             for(int i = 0; i < _tags.Count; i ++)
             {
-                _tags[i].SetDeepth(i);
+                _tags[i].SetDepth(i);
             }
         }
         else
         {
-            _tags[tag.Index].SetDeepth(_tags.Count - 1);
+            _tags[tag.Index].SetDepth(_tags.Count - 1);
 
             int indexTemp = 0;
             for (int i = 0; i < tag.Index; i++)
             {
-                _tags[i].SetDeepth(i);
+                _tags[i].SetDepth(i);
             }
 
             indexTemp = _tags.Count - 1;
             for(int i = tag.Index + 1; i < _tags.Count; i ++)
             {
                 indexTemp--;
-                _tags[i].SetDeepth(indexTemp);
+                _tags[i].SetDepth(indexTemp);
             }
         }
 

@@ -19,8 +19,8 @@ public class HttpMessage : Singleton<HttpMessage>
     public event OnRefreshDataReadyHandler OnRefreshDataReadyEvent;
 
     //建筑
-    public delegate void OnRefreshBuidlingsHandler();
-    public event OnRefreshBuidlingsHandler OnRefreshBuildingsEvent;
+    public delegate void OnRefreshBuildingsHandler();
+    public event OnRefreshBuildingsHandler OnRefreshBuildingsEvent;
 
     //玩家数据
     public delegate void OnRefreshPlayerInfoHandler();

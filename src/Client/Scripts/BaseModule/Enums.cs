@@ -97,7 +97,7 @@ public enum ETipsType
 };
 
 /// <summary>
-/// 视频枚举使用-要与cvs表中配置的视频名一致
+/// 视频枚举使用-要与csv表中配置的视频名一致
 /// </summary>
 public enum EVideos
 {

@@ -4,9 +4,9 @@ using Debug = Candy.Debug;
 
 public class DebugManager : MonoSingleton<DebugManager>
 {
-    public string[] RumtimeModeOptions => this._rumtimeModeOptions;
+    public string[] RuntimeModeOptions => this._runtimeModeOptions;
 
-    private readonly string[] _rumtimeModeOptions = new[] {"Debug(调试)", "Preannouncement(预发布)", "Release(发布)"};
+    private readonly string[] _runtimeModeOptions = new[] {"Debug(调试)", "Preannouncement(预发布)", "Release(发布)"};
     
     // Start is called before the first frame update
     void Start()

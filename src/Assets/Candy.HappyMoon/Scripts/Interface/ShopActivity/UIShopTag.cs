@@ -38,9 +38,9 @@ public class UIShopTag : MonoBehaviour
             this.tog_Tag.isOn = false;
     }
 
-    public void SetDeepth(int deepth)
+    public void SetDepth(int depth)
     {
-        this.gameObject.GetComponent<RectTransform>().SetSiblingIndex(deepth);
+        this.gameObject.GetComponent<RectTransform>().SetSiblingIndex(depth);
     }
 
     public void OnToggleValueChanged_Tag(bool isChecked)

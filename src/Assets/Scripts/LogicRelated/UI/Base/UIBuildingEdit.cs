@@ -48,7 +48,7 @@ public class UIBuildingEdit : UIBase
     /// 显示购买面板
     /// </summary>
     /// <param name="isShow"></param>
-    public void ShowBuyPanel(bool isShow, bool isShowBuyTip = false)
+    public void ShowBuyPanel(bool isShow, bool isFromBag = false)
     {
         ui_BuyPanel.SetActive(isShow);
 
@@ -81,23 +81,23 @@ public class UIBuildingEdit : UIBase
                 });
             }
 
-            SetBuyTip(!isShowBuyTip);
+            SetBuyTip(!isFromBag);
 
-            if (!isShowBuyTip)
+            if (!isFromBag)
             {
-                ShopProperty building_detial = null;
-                CommData.BuildTimes.TryGetValue(BuildingObjectManager.Instance.CurrentSpawnBuilding.Mark, out building_detial);
-                if (building_detial.reward == 0 && building_detial.discount_price > 0)
+                ShopProperty building_detail = null;
+                CommData.BuildTimes.TryGetValue(BuildingObjectManager.Instance.CurrentSpawnBuilding.Mark, out building_detail);
+                if (building_detail.reward == 0 && building_detail.discount_price > 0)
                 {
-                    txt_Crystals.text = building_detial.discount_price.ToString();
+                    txt_Crystals.text = building_detail.discount_price.ToString();
                 }
                 else
                 {
-                    txt_Crystals.text = building_detial.shop_magic_stone_cost.ToString();
+                    txt_Crystals.text = building_detail.shop_magic_stone_cost.ToString();
                 }
             }
 
-            _isFromBag = isShowBuyTip;
+            _isFromBag = isFromBag;
         }
     }
 
@@ -194,9 +194,9 @@ public class UIBuildingEdit : UIBase
         else
         {
             Debug.Log("购买编辑面板-确定！商店");
-            ShopProperty building_detial = null;
-            CommData.BuildTimes.TryGetValue(BuildingObjectManager.Instance.CurrentSpawnBuilding.Mark, out building_detial);
-            HttpMessage.Instance.BuyBuilding(building_detial.id, BuildingObjectManager.Instance.CurrentSpawnBuilding.CurrentPos);
+            ShopProperty building_detail = null;
+            CommData.BuildTimes.TryGetValue(BuildingObjectManager.Instance.CurrentSpawnBuilding.Mark, out building_detail);
+            HttpMessage.Instance.BuyBuilding(building_detail.id, BuildingObjectManager.Instance.CurrentSpawnBuilding.CurrentPos);
         }
 
         ShowBuyPanel(false, false);
