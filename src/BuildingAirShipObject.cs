@@ -6,20 +6,20 @@ public class BuildingAirShipObject : BuildingCommunityObject
     {
         base.Init(manager, id, mark, position);
         gameObject.transform.position = CommData.AirShipPositionWorld;
-        if(CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 >= 14 && CommData.UserNewStepInfo.new_step_2 < 16)
+        if(CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.S14_ToBaseCamp && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             ShowDeicticHandAnimation(true);
         }
     }
     public override void OnTap()
     {
-        if(CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2>= 14 && CommData.UserNewStepInfo.new_step_2 <= 15 &&
+        if(CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2>= (int)ENoviceGuidanceStep.S14_ToBaseCamp && CommData.UserNewStepInfo.new_step_2 <= (int)ENoviceGuidanceStep.S15_InBaseCamp &&
             UISystemMain.Instance != null && UISystemMain.Instance.UINoviceGuidance != null && HttpMessage.Instance != null)
         {
             UISystemMain.Instance.UINoviceGuidance.Show(ENoviceGuidanceStep.Finished);
             HttpMessage.Instance.NewStep(ENoviceGuidanceStep.Finished);
         }
-        if (CommData.UserNewStepInfo == null || (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == 16))
+        if (CommData.UserNewStepInfo == null || (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == (int)ENoviceGuidanceStep.Finished))
         {
             if (UISystemMain.Instance != null && UISystemMain.Instance.UIMessageTips != null)
             {

@@ -175,7 +175,7 @@ public class BuildingCommunityObject : BuildingObjectBase
             case EBuildingStatus.Finished:
                 if (CommData.UserNewStepInfo != null)
                 {          //建造完成领取第1个建筑
-                    if (CommData.UserNewStepInfo.new_step_2 >= 0 && CommData.UserNewStepInfo.new_step_2 < 16)
+                    if (CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
                     {
                         if (UISystemMain.Instance != null && UISystemMain.Instance.UINoviceGuidance != null && HttpMessage.Instance != null)
                         {

@@ -107,7 +107,7 @@ public class BuildingDecorateObject : BuildingObjectBase
             case EBuildingStatus.Finished:
                 if (CommData.UserNewStepInfo != null)
                 {
-                    if (CommData.UserNewStepInfo.new_step_2 >= 0 && CommData.UserNewStepInfo.new_step_2 < 16)
+                    if (CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
                     {
                         if (UISystemMain.Instance != null && UISystemMain.Instance.UINoviceGuidance != null && HttpMessage.Instance != null)
                         {

@@ -82,8 +82,8 @@ public class BuildingHouseObject : BuildingObjectBase
 
         //新手引导判断，如果步骤符合
         if (CommData.UserNewStepInfo != null
-            && CommData.UserNewStepInfo.new_step_2 >= 12       //在12和13步骤的时候有特殊功能
-            && CommData.UserNewStepInfo.new_step_2 <= 13
+            && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.S12_InBuilding       //在12和13步骤的时候有特殊功能
+            && CommData.UserNewStepInfo.new_step_2 <= (int)ENoviceGuidanceStep.S13_BuildFinish
             && CommData.UserNewStepInfo.build!=null)
         {
             if (CommData.UserNewStepInfo.build.mark.Equals(this.Mark.ToString()))
@@ -170,8 +170,8 @@ public class BuildingHouseObject : BuildingObjectBase
             case EBuildingStatus.Finished:
                 //新手引导，点击
                 if (CommData.UserNewStepInfo != null
-                    && CommData.UserNewStepInfo.new_step_2 >= 0
-                    && CommData.UserNewStepInfo.new_step_2 < 16
+                    && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished
+                    && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished
                     && UISystemMain.Instance != null
                     && UISystemMain.Instance.UINoviceGuidance != null
                     && Singleton<HttpMessage>.Instance != null)

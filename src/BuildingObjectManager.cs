@@ -773,7 +773,7 @@ public class BuildingObjectManager : MonoSingleton<BuildingObjectManager>
             , CameraController.Instance.MainCamera.transform.position.y, 0);
         Vector3Int cellPos = Tilemap.WorldToCell(pos);
         int time = 0;
-        if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 >= 0 && CommData.UserNewStepInfo.new_step_2 < 16)
+        if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             time = CommData.UserNewStepInfo.build.build_time;
         }

@@ -140,22 +140,22 @@ public class UINoviceGuidance : UIBase
 
     private void OnRefreshNoviceGuidance()
     {
-        if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == 0)
+        if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == (int)ENoviceGuidanceStep.Unfinished)
         {
             Show(ENoviceGuidanceStep.S1_PlayVideo);
         }
-        else if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 > 0 && CommData.UserNewStepInfo.new_step_2 < 16)
+        else if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 > (int)ENoviceGuidanceStep.Unfinished && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             Show((ENoviceGuidanceStep)CommData.UserNewStepInfo.new_step_2);
         }
-        else if (CommData.UserNewStepInfo == null || (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == 16))
+        else if (CommData.UserNewStepInfo == null || (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == (int)ENoviceGuidanceStep.Finished))
         {
             Show(ENoviceGuidanceStep.Finished);
         }
 
         if (CommData.UserNewStepInfo != null)
         {
-            if (CommData.UserNewStepInfo.new_step_2 == 16)
+            if (CommData.UserNewStepInfo.new_step_2 == (int)ENoviceGuidanceStep.Finished)
             {
                 // -- 显示小趣头像 --
                 UISystemMain systemMain = MonoSingleton<UISystemMain>.Instance;

@@ -313,11 +313,11 @@ public class UIMainInfo : UIBase
     {
         //在刚开始没有新手引导数据时，进游戏立即退出时，“CommData.UserNewStepInfo.new_step_2”的值为初值0
         //剧情完成并且退回到外星球时显示商店
-        if (CommData.UserNewStepInfo == null || (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == 16))
+        if (CommData.UserNewStepInfo == null || (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 == (int)ENoviceGuidanceStep.Finished))
         {
             btn_Shopping.gameObject.SetActive(isShow);
         }
-        else if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 > 0 && CommData.UserNewStepInfo.new_step_2 < 16)
+        else if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 > (int)ENoviceGuidanceStep.Unfinished && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             btn_Shopping.gameObject.SetActive(false);
         }

@@ -657,8 +657,8 @@ public class HttpMessage : Singleton<HttpMessage>
 
                     Debug.Log("卖钱成功", Color.blue);
                     GetUserInfo();
-                    if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 >= 11 &&
-                        CommData.UserNewStepInfo.new_step_2 <= 13 &&
+                    if (CommData.UserNewStepInfo != null && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.S11_EditingBuild &&
+                        CommData.UserNewStepInfo.new_step_2 <= (int)ENoviceGuidanceStep.S13_BuildFinish &&
                         Candy.MonoSingleton<UISystemMain>.Instance != null &&
                         Candy.MonoSingleton<UISystemMain>.Instance.UINoviceGuidance != null &&
                         HttpMessage.Instance != null)

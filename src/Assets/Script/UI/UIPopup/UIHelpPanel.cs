@@ -66,7 +66,7 @@ public class UIHelpPanel : UIBase
 
         //  新手引导
         if (CommData.UserNewStepInfo != null && 
-            CommData.UserNewStepInfo.new_step_2 >= 0 && CommData.UserNewStepInfo.new_step_2 < 16 &&
+            CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished &&
             UISystemMain.Instance != null && UISystemMain.Instance.UINoviceGuidance != null &&
             HttpMessage.Instance != null)
         {
@@ -87,7 +87,7 @@ public class UIHelpPanel : UIBase
 
         //  新手引导
         if (CommData.UserNewStepInfo != null &&
-            CommData.UserNewStepInfo.new_step_2 >= 0 && CommData.UserNewStepInfo.new_step_2 < 16 &&
+            CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished &&
             UISystemMain.Instance != null && UISystemMain.Instance.UINoviceGuidance != null &&
             HttpMessage.Instance != null)
         {

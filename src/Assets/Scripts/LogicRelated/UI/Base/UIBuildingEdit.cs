@@ -53,8 +53,8 @@ public class UIBuildingEdit : UIBase
         ui_BuyPanel.SetActive(isShow);
 
         if (CommData.UserNewStepInfo != null
-            && CommData.UserNewStepInfo.new_step_2 >= 0
-            && CommData.UserNewStepInfo.new_step_2 < 16)
+            && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished
+            && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             if (UISystemMain.Instance != null && UISystemMain.Instance.UIMainInfo != null)
             {
@@ -118,8 +118,8 @@ public class UIBuildingEdit : UIBase
         ui_RecyclePanel.SetActive(isShow);
 
         if (CommData.UserNewStepInfo != null
-            && CommData.UserNewStepInfo.new_step_2 >= 0
-            && CommData.UserNewStepInfo.new_step_2 < 16)
+            && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished
+            && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             if (UISystemMain.Instance != null && UISystemMain.Instance.UIMainInfo != null)
             {
@@ -201,8 +201,8 @@ public class UIBuildingEdit : UIBase
 
         ShowBuyPanel(false, false);
         if (CommData.UserNewStepInfo != null
-            && CommData.UserNewStepInfo.new_step_2 >= 0
-            && CommData.UserNewStepInfo.new_step_2 < 16)
+            && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished
+            && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             if (UISystemMain.Instance != null && UISystemMain.Instance.UIMainInfo != null
                 && UISystemMain.Instance.UINoviceGuidance != null && HttpMessage.Instance != null)
@@ -234,8 +234,8 @@ public class UIBuildingEdit : UIBase
 
         ShowBuyPanel(false, false);
         if (CommData.UserNewStepInfo != null
-            && CommData.UserNewStepInfo.new_step_2 >= 0
-            && CommData.UserNewStepInfo.new_step_2 < 16)
+            && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished
+            && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             if (AudioManager.Instance != null)
             {
@@ -310,8 +310,8 @@ public class UIBuildingEdit : UIBase
         BuildingObjectManager.Instance._GeziTmx.SetActive(false);
 
         if (CommData.UserNewStepInfo != null
-            && CommData.UserNewStepInfo.new_step_2 >= 0
-            && CommData.UserNewStepInfo.new_step_2 < 16)
+            && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished
+            && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             if (UISystemMain.Instance != null && UISystemMain.Instance.UIMainInfo != null)
             {
@@ -389,8 +389,8 @@ public class UIBuildingEdit : UIBase
         BuildingObjectManager.Instance._GeziTmx.SetActive(false);
 
         if (CommData.UserNewStepInfo != null
-            && CommData.UserNewStepInfo.new_step_2 >= 0
-            && CommData.UserNewStepInfo.new_step_2 < 16)
+            && CommData.UserNewStepInfo.new_step_2 >= (int)ENoviceGuidanceStep.Unfinished
+            && CommData.UserNewStepInfo.new_step_2 < (int)ENoviceGuidanceStep.Finished)
         {
             if (UISystemMain.Instance != null && UISystemMain.Instance.UIMainInfo != null)
             {
