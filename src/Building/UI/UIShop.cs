@@ -74,7 +74,7 @@ public class UIShop : UIBase
     private ScrollRect sv_Items;
 
     /// <summary>
-    /// 延迟隐藏整个UI的携程句柄
+    /// 延迟隐藏整个UI的协程句柄
     /// </summary>
     private IEnumerator ie_DelayHideUI;
 
@@ -365,7 +365,7 @@ public class UIShop : UIBase
     }
 
     /// <summary>
-    /// 这里采用携程延迟一帧是因为要先初始化TempBuildDetail，携程保证时间顺序正确。
+    /// 这里采用协程延迟一帧是因为要先初始化TempBuildDetail，协程保证时间顺序正确。
     /// </summary>
     /// <returns></returns>
     private IEnumerator OnDelayHideUI(EBuildings mark, bool canBuy)
